@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+
+namespace Core.Utils
+{
+    public class Itext5Util
+    {
+        public static void RemovePDFbookmarks(string PDFFile)
+        {
+            // Works on a fixed temp.pdf beside the file, so an existing file of that name is
+            // overwritten and then deleted.
+            string FilePath = Path.Combine(Path.GetDirectoryName(PDFFile), "temp.pdf");
+            File.Copy(PDFFile, FilePath, true);
+            PdfReader reader = new PdfReader(FilePath);
+            Document document = new iTextSharp.text.Document();
+            // PdfCopy copies the pages into a new document, writing over the original path, but
+            // not the outline.
+            PdfCopy copy = new PdfCopy(document, new FileStream(PDFFile, FileMode.Create));
+            document.Open();
+            copy.AddDocument(reader);
+            document.Close();
+            reader.Close();
+            copy.Close();
+            File.Delete(FilePath);
+        }
+
+        public static void FormartPdf(string PDFFile)
+        {
+            try
+            {
+                // Round-trips the file through PdfStamper and rewrites it in place. Failures are
+                // only logged.
+                string FilePath = Path.Combine(Path.GetDirectoryName(PDFFile), "temp.pdf");
+                File.Copy(PDFFile, FilePath, true);
+                PdfReader reader = new PdfReader(FilePath);
+                PdfStamper copy = new PdfStamper(reader, new FileStream(PDFFile, FileMode.Create));
+                copy.Close();
+                reader.Close();
+                File.Delete(FilePath);
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex.Message);
+            }
+        }
+
+        public static bool IsPDF(string file)
+        {
+            try
+            {
+                bool IsPDF = false;
+                var pdfReader = new PdfReader(file);
+                try
+                {
+                    // A PDF that parses but opens without full permissions, such as one with an
+                    // owner password, returns false.
+                    if (pdfReader.IsOpenedWithFullPermissions)
+                    {
+                        IsPDF = true;
+                    }
+                }
+                finally
+                {
+                    pdfReader.Close();
+                    pdfReader.Dispose();
+                }
+                return IsPDF;
+            }
+            catch (Exception e)
+            {
+                Log.Error("IsPDF:" + e.Message);
+                return false;
+            }
+        }
+
+        /**是否存在签章
+         */
+        public static bool IsSignature(string filepath)
+        {
+            if (File.Exists(filepath))
+            {
+                // Partial read loads pages on demand. A missing file returns false.
+                var pdfReader = new PdfReader(filepath, null, true);
+                try
+                {
+                    var names1 = pdfReader.AcroFields.GetSignatureNames();
+                    if (names1.Count > 0)
+                    {
+                        return true;
+                    }
+                }
+                finally
+                {
+                    pdfReader.Close();
+                }
+            }
+            return false;
+        }
+    }
+}
