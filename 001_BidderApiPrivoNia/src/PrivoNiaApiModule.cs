@@ -94,7 +94,8 @@ namespace BidderApi.PrivoNia
             if (UrlUtil.IsUrlMatching(obj, "oauth://", "LoginSucessed"))
             {
                 SlnService slnService = _containerProvider.Resolve<SlnService>();
-                slnService.AlertDialogWindow("ProjectListView");
+                // Opened once every subscriber has heard LoginSucessed: the login dialog closes the top dialog then.
+                _ = Application.Current.Dispatcher.BeginInvoke(new Action(() => slnService.AlertDialogWindow("ProjectListView")));
                 _ea.GetEvent<DataEvent>().Publish("data://GetSectionList");
             }
         }
@@ -167,7 +168,18 @@ namespace BidderApi.PrivoNia
                 GConfig config = _containerProvider.Resolve<GConfig>();
                 BidApiClient bidApiClient = _containerProvider.Resolve<BaseBidApi>("BidApiClient") as BidApiClient;
                 await bidApiClient.GetSectionList();
-                _ea.GetEvent<DataEvent>().Publish("data://GetSectionListSucessed");
+                readerModel.标段列表.Clear();
+                foreach (标段信息 section in _containerProvider.Resolve<GEditorModel>().标段列表)
+                {
+                    readerModel.标段列表.Add(new Section() { ID = section.ID, 标段编号 = section.标段编号, 标段名称 = section.标段名称, 开标时间 = section.开标时间 });
+                }
+                _ea.GetEvent<DataEvent>().Publish("data://projectList");
+            }
+            if (UrlUtil.IsUrlMatching(obj, "data://", "CancelGetBidderInfo"))
+            {
+                cancle = true;
+                DownloadFileUtil.Cancel();
+                _ea.GetEvent<DataEvent>().Publish("data://DownLoadCancle");
             }
             if (UrlUtil.IsUrlMatching(obj, "data://", "GetBidderInfo"))
             {

@@ -98,8 +98,8 @@ namespace BidderApi.PrivoNia.ViewModels
 
         private void SendSmHandler(Object sender)
         {
-            // Name goes into the URL as typed.
-            _ea.GetEvent<OauthEvent>().Publish($"oauth://SendSms?Name={Name}");
+            // Name goes into the URL as typed, as the phone the code is sent to.
+            _ea.GetEvent<OauthEvent>().Publish($"oauth://SendSms?Phone={Name}");
         }
 
         public RelayCommand ConfirmCommond

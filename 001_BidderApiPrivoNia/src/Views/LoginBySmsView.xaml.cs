@@ -22,5 +22,11 @@ namespace BidderApi.PrivoNia.Views
 
             this.DataContext = new LoginBySmsViewModel(containerProvider);
         }
+
+        private void NameLogin_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            _slnService.CloseDialog();
+            _slnService.AlertDialogWindow("LoginView");
+        }
     }
 }

@@ -22,5 +22,19 @@ namespace BidderApi.PrivoNia.Views
             InitializeComponent();
             this.DataContext = new LoginViewModel(containerProvider);
         }
+
+        /// <summary>
+        /// The password box offers no binding, so its text is copied to the view model.
+        /// </summary>
+        private void PasswordBox_PasswordChanged(object sender, System.Windows.RoutedEventArgs e)
+        {
+            ((LoginViewModel)this.DataContext).Password = ((PasswordBox)sender).Password;
+        }
+
+        private void SmsLogin_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            _slnService.CloseDialog();
+            _slnService.AlertDialogWindow("LoginBySmsView");
+        }
     }
 }

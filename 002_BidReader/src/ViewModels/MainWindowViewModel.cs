@@ -255,14 +255,14 @@ namespace BidReader.ViewModels
             Loginging = true;
             try
             {
-                // Without a network connection, no QR code is requested.
+                // Without a network connection, no login dialog is opened.
                 if (!NetWorkUtil.IsConnectionInternet())
                 {
                     _slnService.Warning(() => { }, "当前无法连接网络，请确认网络后再试！", "系统提示", "知道了", null);
                     return;
                 }
                 var events = _containerProvider.Resolve<IEventAggregator>();
-                events.GetEvent<OauthEvent>().Publish("oauth://applyQrCode?qrCodeType=1");
+                events.GetEvent<OauthEvent>().Publish("oauth://Login");
             }
             finally
             {

@@ -5,7 +5,6 @@ using Core.Model;
 using Core.Model.Reader;
 using Core.Services;
 using Core.Utils;
-using MaterialDesignThemes.Wpf;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Ioc;

@@ -128,6 +128,7 @@ namespace BidReader.ViewModels
         private void ClosePrject(Object sender)
         {
             _gConfig.ShowProjectList = false;
+            _slnService.CloseDialog();
         }
         public RelayCommand CloseCommond { get => new RelayCommand(obj => { ClosePrject(obj); }); }
 

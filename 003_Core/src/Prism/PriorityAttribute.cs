@@ -6,6 +6,9 @@ namespace Core.Prism {
     /// </summary>
     [AttributeUsage(System.AttributeTargets.Class,AllowMultiple = false)]
     public sealed class PriorityAttribute : Attribute {
+        public PriorityAttribute(int priority) : this(priority,null) {
+        }
+
         public PriorityAttribute(int priority,string group) {
             this.Priority = priority;
             this.Group = group;

@@ -19,7 +19,10 @@ namespace Core.Utils
             // not the outline.
             PdfCopy copy = new PdfCopy(document, new FileStream(PDFFile, FileMode.Create));
             document.Open();
-            copy.AddDocument(reader);
+            for (int i = 1; i <= reader.NumberOfPages; i++)
+            {
+                copy.AddPage(copy.GetImportedPage(reader, i));
+            }
             document.Close();
             reader.Close();
             copy.Close();
@@ -82,7 +85,7 @@ namespace Core.Utils
             if (File.Exists(filepath))
             {
                 // Partial read loads pages on demand. A missing file returns false.
-                var pdfReader = new PdfReader(filepath, null, true);
+                var pdfReader = new PdfReader(new RandomAccessFileOrArray(filepath), null);
                 try
                 {
                     var names1 = pdfReader.AcroFields.GetSignatureNames();

@@ -6,7 +6,6 @@ using Prism.Mvvm;
 using Prism.Commands;
 using Prism.Events;
 using System.Text.RegularExpressions;
-using Core.Extensions;
 using System.Windows;
 using System.Windows.Input;
 
@@ -132,7 +131,7 @@ namespace BidderApi.PrivoNia.Model.Login
                     }
                     else
                     {
-                        _slnService.Error(() => { }, "短信发送失败请稍候重试");
+                        _slnService.Warning(() => { }, "短信发送失败请稍候重试");
                     }
                 }
                 else

@@ -8,6 +8,19 @@ using System.Windows.Media.Effects;
 namespace Core.UI.Dialog
 {
     /// <summary>
+    /// AlertDialog.xaml 的交互逻辑
+    /// </summary>
+    public partial class AlertDialog : UserControl
+    {
+        public AlertDialog(SlnService slnService, Action action, string msg, string title, string confirmTitle, AlertType alertType, bool hasCloseBtn = false, Action cancel = null)
+        {
+            InitializeComponent();
+
+            this.DataContext = new AlertDialogModel(slnService, action, msg, title, confirmTitle, alertType, hasCloseBtn, cancel);
+        }
+    }
+
+    /// <summary>
     /// Bindable data for the alert popup. The image is the warning icon by default and is replaced
     /// only for AlertType.success.
     /// </summary>
