@@ -27,20 +27,23 @@ namespace BidReader.Tests
         private string MakePdf()
         {
             string path = Path.Combine(_dir, "投标函.pdf");
-            Document document = new Document();
-            PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(path, FileMode.Create));
-            document.Open();
-            document.Add(new Paragraph("page one"));
-            new PdfOutline(writer.DirectContent.RootOutline, new PdfDestination(PdfDestination.FIT), "first");
-            document.NewPage();
-            document.Add(new Paragraph("page two"));
-            document.Close();
+            using (FileStream output = new FileStream(path, FileMode.Create))
+            {
+                Document document = new Document();
+                PdfWriter writer = PdfWriter.GetInstance(document, output);
+                document.Open();
+                document.Add(new Paragraph("page one"));
+                new PdfOutline(writer.DirectContent.RootOutline, new PdfDestination(PdfDestination.FIT), "first");
+                document.NewPage();
+                document.Add(new Paragraph("page two"));
+                document.Close();
+            }
             return path;
         }
 
         private static PdfObject Outlines(string path)
         {
-            PdfReader reader = new PdfReader(path);
+            PdfReader reader = new PdfReader(File.ReadAllBytes(path));
             try
             {
                 Assert.Equal(2, reader.NumberOfPages);
