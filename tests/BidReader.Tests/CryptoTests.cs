@@ -7,7 +7,7 @@ using Xunit;
 
 namespace BidReader.Tests
 {
-    public class CryptoTests
+    public class CryptoTests : TempDirTests
     {
         private static readonly byte[] Key = Enumerable.Range(1, 16).Select(i => (byte)i).ToArray();
         private static readonly byte[] IV = Enumerable.Range(100, 16).Select(i => (byte)i).ToArray();
@@ -62,19 +62,10 @@ namespace BidReader.Tests
         [Fact]
         public void FilesRoundTrip()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "bidreader-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            try
-            {
-                File.WriteAllBytes(Path.Combine(dir, "plain"), Data(5000));
-                SM4FileUtil.EncryptCBC(Path.Combine(dir, "plain"), Path.Combine(dir, "cipher"), Key, IV);
-                SM4FileUtil.DecryptCBC(Path.Combine(dir, "cipher"), Path.Combine(dir, "back"), Key, IV);
-                Assert.Equal(Data(5000), File.ReadAllBytes(Path.Combine(dir, "back")));
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-            }
+            File.WriteAllBytes(Path.Combine(Dir, "plain"), Data(5000));
+            SM4FileUtil.EncryptCBC(Path.Combine(Dir, "plain"), Path.Combine(Dir, "cipher"), Key, IV);
+            SM4FileUtil.DecryptCBC(Path.Combine(Dir, "cipher"), Path.Combine(Dir, "back"), Key, IV);
+            Assert.Equal(Data(5000), File.ReadAllBytes(Path.Combine(Dir, "back")));
         }
     }
 }

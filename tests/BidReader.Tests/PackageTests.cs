@@ -18,20 +18,8 @@ namespace BidReader.Tests
     /// The package file (.8fzckbbs): made, filled and saved as the package window and the module do,
     /// then opened again as the reader does.
     /// </summary>
-    public class PackageTests : IDisposable
+    public class PackageTests : TempDirTests
     {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "bidreader-" + Guid.NewGuid().ToString("N"));
-
-        public PackageTests()
-        {
-            Directory.CreateDirectory(_dir);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_dir, true);
-        }
-
         /// <summary>
         /// The entry names as GNU tar reads them.
         /// </summary>
@@ -57,8 +45,8 @@ namespace BidReader.Tests
         {
             ReflectionContainer container = AppContainer.Create();
             SolutionModel sln = container.Resolve<SlnService>().CurrentSln;
-            sln.WorkRoot = Path.Combine(_dir, "work");
-            string package = Path.Combine(_dir, "标书.8fzckbbs");
+            sln.WorkRoot = Path.Combine(Dir, "work");
+            string package = Path.Combine(Dir, "标书.8fzckbbs");
             sln.CreateSln(package);
             sln.InitSln(package);
             Assert.Empty(Directory.GetFileSystemEntries(sln.WorkDir));
@@ -81,7 +69,7 @@ namespace BidReader.Tests
 
             Assert.Equal(new[] { "1001/91110000A/files/投标函.pdf", "1001/91110000A/投标文件.xml", "data.json" }, TarNames(package).OrderBy(n => n, StringComparer.Ordinal));
 
-            SolutionModel opened = new SolutionModel { WorkRoot = Path.Combine(_dir, "open") };
+            SolutionModel opened = new SolutionModel { WorkRoot = Path.Combine(Dir, "open") };
             opened.InitSln(package);
             GReaderModel read = File.ReadAllText(Path.Combine(opened.WorkDir, "data.json")).DeserializeObjectFromJson_NJ<GReaderModel>();
             Section current = read.标段列表.First(s => s.ID.Equals(read.SectionId));
@@ -89,7 +77,7 @@ namespace BidReader.Tests
             ReaderItem bidder = Assert.Single(current.Items);
             BiddingDoc doc = Assert.Single(bidder.BiddingDocs);
 
-            string docDir = Path.Combine(_dir, "doc");
+            string docDir = Path.Combine(Dir, "doc");
             TarUtil.ExtractToFileDirectory(package, Path.Combine(read.SectionId, bidder.bidderLicenseNumber, doc.filePath), docDir);
             Assert.Equal("%PDF-1.4 投标函", File.ReadAllText(Path.Combine(docDir, read.SectionId, bidder.bidderLicenseNumber, doc.filePath)));
         }
@@ -97,17 +85,17 @@ namespace BidReader.Tests
         [Fact]
         public void TarKeepsLongNamesPicksTopLevelTarsAndTruncatesOnlyAtAnEntry()
         {
-            string source = Path.Combine(_dir, "source");
+            string source = Path.Combine(Dir, "source");
             string longName = string.Concat(Enumerable.Repeat("投标文件组成部分", 6)) + ".pdf";
             Directory.CreateDirectory(Path.Combine(source, "sub"));
             File.WriteAllText(Path.Combine(source, "sub", longName), "long");
             File.WriteAllText(Path.Combine(source, "temp.tar"), "top");
             File.WriteAllText(Path.Combine(source, "sub", "inner.tar"), "inner");
-            string package = Path.Combine(_dir, "p.tar");
+            string package = Path.Combine(Dir, "p.tar");
             TarUtil.tar(source, package);
             Assert.Contains("sub/" + longName, TarNames(package));
 
-            string output = Path.Combine(_dir, "out");
+            string output = Path.Combine(Dir, "out");
             TarUtil.ExtractToFileDirectory(package, "*.tar", output);
             TarUtil.ExtractToFileDirectory(package, "sub\\" + longName, output);
             Assert.Equal("top", File.ReadAllText(Path.Combine(output, "temp.tar")));

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Core.Utils;
 using iTextSharp.text;
@@ -7,26 +6,14 @@ using Xunit;
 
 namespace BidReader.Tests
 {
-    public class PdfTests : IDisposable
+    public class PdfTests : TempDirTests
     {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "bidreader-" + Guid.NewGuid().ToString("N"));
-
-        public PdfTests()
-        {
-            Directory.CreateDirectory(_dir);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(_dir, true);
-        }
-
         /// <summary>
         /// Two pages and a bookmark to the first.
         /// </summary>
         private string MakePdf()
         {
-            string path = Path.Combine(_dir, "投标函.pdf");
+            string path = Path.Combine(Dir, "投标函.pdf");
             using (FileStream output = new FileStream(path, FileMode.Create))
             {
                 Document document = new Document();
@@ -70,7 +57,7 @@ namespace BidReader.Tests
         public void AnUnsignedOrMissingPdfHasNoSignature()
         {
             Assert.False(Itext5Util.IsSignature(MakePdf()));
-            Assert.False(Itext5Util.IsSignature(Path.Combine(_dir, "missing.pdf")));
+            Assert.False(Itext5Util.IsSignature(Path.Combine(Dir, "missing.pdf")));
         }
     }
 }

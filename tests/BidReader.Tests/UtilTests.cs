@@ -9,7 +9,7 @@ using Xunit;
 
 namespace BidReader.Tests
 {
-    public class UtilTests
+    public class UtilTests : TempDirTests
     {
         [Fact]
         public void UrlMatchingIgnoresCaseAndTheQuery()
@@ -51,21 +51,12 @@ namespace BidReader.Tests
         [Fact]
         public void CopyingWithOneExistingExtensionRefusesSeveral()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "bidreader-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            try
-            {
-                File.WriteAllText(Path.Combine(dir, "a.pdf"), "pdf");
-                FileUtil.FileCopyWithOneExistExt(Path.Combine(dir, "a"), Path.Combine(dir, "out", "b"), ".pdf", ".doc");
-                Assert.Equal("pdf", File.ReadAllText(Path.Combine(dir, "out", "b.pdf")));
+            File.WriteAllText(Path.Combine(Dir, "a.pdf"), "pdf");
+            FileUtil.FileCopyWithOneExistExt(Path.Combine(Dir, "a"), Path.Combine(Dir, "out", "b"), ".pdf", ".doc");
+            Assert.Equal("pdf", File.ReadAllText(Path.Combine(Dir, "out", "b.pdf")));
 
-                File.WriteAllText(Path.Combine(dir, "a.doc"), "doc");
-                Assert.Throws<Exception>(() => FileUtil.FileCopyWithOneExistExt(Path.Combine(dir, "a"), Path.Combine(dir, "out", "c"), ".pdf", ".doc"));
-            }
-            finally
-            {
-                Directory.Delete(dir, true);
-            }
+            File.WriteAllText(Path.Combine(Dir, "a.doc"), "doc");
+            Assert.Throws<Exception>(() => FileUtil.FileCopyWithOneExistExt(Path.Combine(Dir, "a"), Path.Combine(Dir, "out", "c"), ".pdf", ".doc"));
         }
 
         [Fact]
