@@ -7,6 +7,10 @@ using Prism.Events;
 using Prism.Ioc;
 using Prism.Regions;
 
+// Under Mono, loading iText's types while other tests load BouncyCastle's fails now and then; the tests run
+// one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BidReader.Tests
 {
     /// <summary>

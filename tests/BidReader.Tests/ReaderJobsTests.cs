@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using BidderApi.PrivoNia.ViewModels;
 using BidReader.ViewModels;
 using Core.Events;
 using Core.Model;
@@ -70,6 +72,19 @@ namespace BidReader.Tests
             Assert.Empty(dialogRegion.Views);
             Assert.False(slnService.ShowDialog);
             Assert.False(_container.Resolve<GConfig>().ShowProjectList);
+        }
+
+        [Fact]
+        public void AccountLoginSendsTheCodeToTheNameAsThePhone()
+        {
+            List<string> published = new List<string>();
+            _container.Resolve<IEventAggregator>().GetEvent<OauthEvent>().Subscribe(published.Add);
+            LoginViewModel login = new LoginViewModel(_container);
+
+            login.Name = "13800000001";
+            login.SendSmsCommand.Execute(null);
+
+            Assert.Equal("13800000001", published.Single().ParseQueryString()["Phone"]);
         }
 
         [Fact]
