@@ -83,6 +83,11 @@ namespace TenderServer
 
         private static void Post(HttpListenerContext context, string path, JObject body)
         {
+            if ((path == "/ServerApi/BidderMaker/ProjectList" || path == "/ServerApi/BidderMaker/ProjectDetail") && Account(body) == null)
+            {
+                Reply(context, false, "登录已失效，请重新登录", null);
+                return;
+            }
             switch (path)
             {
                 case "/ServerApi/BidderMaker/RegSMSCode":
@@ -92,18 +97,13 @@ namespace TenderServer
                     Login(context, body);
                     break;
                 case "/ServerApi/BidderMaker/ProjectList":
-                    if (Account(body) == null)
-                    {
-                        Reply(context, false, "登录已失效，请重新登录", null);
-                        break;
-                    }
                     Reply(context, true, "", new JArray(Sections.Select(s => SectionDetail((JObject)s))));
                     break;
                 case "/ServerApi/BidderMaker/ProjectDetail":
                     JObject section = FindSection(Value(body, "sectionId"));
-                    if (Account(body) == null || section == null)
+                    if (section == null)
                     {
-                        Reply(context, false, Account(body) == null ? "登录已失效，请重新登录" : "标段不存在", null);
+                        Reply(context, false, "标段不存在", null);
                         break;
                     }
                     Reply(context, true, "", SectionDetail(section));

@@ -24,6 +24,7 @@ namespace Core.Utils
             public long HeaderOffset;
             public long DataOffset;
             public long Size;
+            public long End;
             public char Type;
         }
 
@@ -165,14 +166,14 @@ namespace Core.Utils
                 long size = Convert.ToInt64(ReadText(header, 124, 12).Trim(' ', '\0').PadLeft(1, '0'), 8);
                 char type = (char)header[156];
                 long dataOffset = stream.Position;
-                stream.Position = dataOffset + (size + BlockSize - 1) / BlockSize * BlockSize;
+                long end = dataOffset + (size + BlockSize - 1) / BlockSize * BlockSize;
+                stream.Position = end;
                 if (type == 'L')
                 {
                     byte[] nameBytes = new byte[size];
-                    long next = stream.Position;
                     stream.Position = dataOffset;
                     stream.Read(nameBytes, 0, nameBytes.Length);
-                    stream.Position = next;
+                    stream.Position = end;
                     longName = Encoding.UTF8.GetString(nameBytes).TrimEnd('\0');
                     longNameOffset = headerOffset;
                     continue;
@@ -189,6 +190,7 @@ namespace Core.Utils
                     HeaderOffset = longName != null ? longNameOffset : headerOffset,
                     DataOffset = dataOffset,
                     Size = size,
+                    End = end,
                     Type = type
                 });
                 longName = null;
@@ -220,7 +222,7 @@ namespace Core.Utils
         {
             FileStream stream = new FileStream(tarFile, FileMode.OpenOrCreate, FileAccess.ReadWrite);
             Entry last = ReadEntries(stream).LastOrDefault();
-            stream.Position = last == null ? 0 : last.DataOffset + (last.Size + BlockSize - 1) / BlockSize * BlockSize;
+            stream.Position = last == null ? 0 : last.End;
             return stream;
         }
 
