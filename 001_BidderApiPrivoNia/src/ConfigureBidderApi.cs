@@ -15,7 +15,7 @@ namespace BidderApi.PrivoNia
         {
             //注册Bidder Api
             containerRegistry.RegisterSingleton<BidApiClient>();
-            containerRegistry.Register<BaseBidApi, BidApiClient>("BidApiClient");
+            containerRegistry.RegisterSingleton<BaseBidApi, BidApiClient>("BidApiClient");
             // Both are singletons, so LoginState and every other consumer share one client and its
             // Token. Login state therefore persists for the life of the container.
             containerRegistry.RegisterSingleton<LoginState>();

@@ -237,7 +237,7 @@ namespace BidderApi.PrivoNia
                             readerItem.anonymityBidCode = bidderFile.anonymityBidCode;
                             readerItem.plaintextFileUrl = bidderFile.plainFileUrl.Replace("https", "http");
                             readerItem.sectionId = dict["sectionId"];
-                            readerItem.sectionName = bidderFile.bidderName;
+                            readerItem.sectionName = sectionBidderList.sectionName;
                             readerModel.Current.Items.Add(readerItem);
                         }
                     }

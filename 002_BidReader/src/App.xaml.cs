@@ -32,11 +32,12 @@ namespace BidReader
         protected override Window CreateShell()
         {
             string[] args = Environment.GetCommandLineArgs().Skip(1).ToArray();
-            if (args.Length == 1)
+            string sectionId = null;
+            if (args.Length == 1 && args[0].ParseQueryString().TryGetValue("sectionId", out sectionId))
             {
                 GConfig config = Container.Resolve<GConfig>();
                 config.Args = args;
-                config.ID = args[0].ParseQueryString()["sectionId"];
+                config.ID = sectionId;
                 return Container.Resolve<PackagWindow>();
             }
             return Container.Resolve<MainWindow>();

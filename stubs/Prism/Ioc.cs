@@ -26,7 +26,7 @@ namespace Prism.Ioc
 
         IContainerRegistry RegisterSingleton<TFrom, TTo>() where TTo : TFrom;
 
-        IContainerRegistry Register<TFrom, TTo>(string name) where TTo : TFrom;
+        IContainerRegistry RegisterSingleton<TFrom, TTo>(string name) where TTo : TFrom;
 
         IContainerRegistry RegisterForNavigation<TView>(string name = null);
     }
@@ -82,9 +82,9 @@ namespace Prism.Ioc
             return Add(typeof(TFrom), null, new Registration { To = typeof(TTo), Singleton = true });
         }
 
-        public IContainerRegistry Register<TFrom, TTo>(string name) where TTo : TFrom
+        public IContainerRegistry RegisterSingleton<TFrom, TTo>(string name) where TTo : TFrom
         {
-            return Add(typeof(TFrom), name, new Registration { To = typeof(TTo) });
+            return Add(typeof(TFrom), name, new Registration { To = typeof(TTo), Singleton = true });
         }
 
         public IContainerRegistry RegisterForNavigation<TView>(string name = null)

@@ -88,6 +88,21 @@ namespace BidReader.Tests
         }
 
         [Fact]
+        public void AccountLoginWithUntouchedFieldsSendsEmptyValues()
+        {
+            List<string> published = new List<string>();
+            _container.Resolve<IEventAggregator>().GetEvent<OauthEvent>().Subscribe(published.Add);
+            _container.Resolve<IRegionManager>().Regions.Add(new AllActiveRegion { Name = "BigContentRegion" });
+            LoginViewModel login = new LoginViewModel(_container);
+
+            login.ConfirmCommond.Execute(null);
+
+            Dictionary<string, string> query = published.Single(u => u.StartsWith("oauth://LoginByName")).ParseQueryString();
+            Assert.Equal("", query["Name"]);
+            Assert.Equal("", query["Password"]);
+        }
+
+        [Fact]
         public void DocumentsOfABidderFollowTheAnonymousSwitch()
         {
             GReaderModel reader = _container.Resolve<GReaderModel>();

@@ -84,9 +84,7 @@ namespace BidderApi.PrivoNia.ViewModels
             _slnService.CloseFullWindow();  //关闭遮罩
             
             // Each value is escaped so that an & or = inside it cannot split the query.
-            // Uri.EscapeDataString throws on null, so Name, Password and VerifyCode must all be
-            // set first.
-            _ea.GetEvent<OauthEvent>().Publish($"oauth://LoginByName?Name={Uri.EscapeDataString(Name)}&Password={Uri.EscapeDataString(Password)}&VerifyCode={Uri.EscapeDataString(VerifyCode)}");
+            _ea.GetEvent<OauthEvent>().Publish($"oauth://LoginByName?Name={Uri.EscapeDataString(Name ?? "")}&Password={Uri.EscapeDataString(Password ?? "")}&VerifyCode={Uri.EscapeDataString(VerifyCode)}");
         }
 
         public RelayCommand SendSmsCommand

@@ -15,7 +15,8 @@ namespace BidReader.Views
             InitializeComponent();
             this.Loaded += MutiPdfView_Loaded;
             // The viewer is a Windows Forms control of the view model, so the host takes it here.
-            this.DataContextChanged += (s, e) => pdfBrowser.Child = (e.NewValue as MutiPdfViewModel)?.Browser;
+            // AutoWireViewModel has set the DataContext inside InitializeComponent.
+            pdfBrowser.Child = (this.DataContext as MutiPdfViewModel)?.Browser;
         }
 
         private void MutiPdfView_Loaded(object sender, RoutedEventArgs e)
