@@ -56,6 +56,10 @@ namespace TenderServer
                     string[] parts = path.Substring("/file/bidder/".Length).Split('/');
                     BidderFile(context, parts[0], Path.GetFileNameWithoutExtension(parts.Last()));
                 }
+                else if (context.Request.HttpMethod == "GET" && path.StartsWith("/file/setup/", StringComparison.Ordinal))
+                {
+                    Setup(context, path.Substring("/file/setup/".Length));
+                }
                 else if (context.Request.HttpMethod == "POST")
                 {
                     JObject body;
@@ -69,15 +73,21 @@ namespace TenderServer
                 {
                     context.Response.StatusCode = 404;
                 }
+                context.Response.Close();
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
-                context.Response.StatusCode = 500;
-            }
-            finally
-            {
-                context.Response.Close();
+                try
+                {
+                    context.Response.StatusCode = 500;
+                    context.Response.Close();
+                }
+                catch (Exception)
+                {
+                    // The answer had begun, as when a download is broken off: only this connection ends.
+                    context.Response.Abort();
+                }
             }
         }
 
@@ -236,7 +246,7 @@ namespace TenderServer
         }
 
         /// <summary>
-        /// The bidder's folder as a tar, from the byte a Range header asks for.
+        /// The bidder's folder as a tar.
         /// </summary>
         private static void BidderFile(HttpListenerContext context, string sectionId, string licenseNumber)
         {
@@ -250,31 +260,52 @@ namespace TenderServer
             try
             {
                 TarUtil.tar(Path.Combine(DataDir, "files", sectionId, licenseNumber), tarFile);
-                byte[] bytes = File.ReadAllBytes(tarFile);
-                string range = context.Request.Headers["Range"];
-                long from = range != null && range.StartsWith("bytes=", StringComparison.Ordinal) ? long.Parse(range.Substring(6).Split('-')[0]) : 0;
-                context.Response.ContentType = "application/x-tar";
-                if (range == null)
-                {
-                    context.Response.ContentLength64 = bytes.Length;
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                }
-                else if (from >= bytes.Length)
-                {
-                    context.Response.StatusCode = 416;
-                    context.Response.AddHeader("Content-Range", $"bytes */{bytes.Length}");
-                }
-                else
-                {
-                    context.Response.StatusCode = 206;
-                    context.Response.AddHeader("Content-Range", $"bytes {from}-{bytes.Length - 1}/{bytes.Length}");
-                    context.Response.ContentLength64 = bytes.Length - from;
-                    context.Response.OutputStream.Write(bytes, (int)from, (int)(bytes.Length - from));
-                }
+                Send(context, File.ReadAllBytes(tarFile), "application/x-tar");
             }
             finally
             {
                 File.Delete(tarFile);
+            }
+        }
+
+        /// <summary>
+        /// The installer that a version record names, from data/setup/ when it is there.
+        /// </summary>
+        private static void Setup(HttpListenerContext context, string name)
+        {
+            string file = Path.Combine(DataDir, "setup", Path.GetFileName(name));
+            if (!File.Exists(file))
+            {
+                context.Response.StatusCode = 404;
+                return;
+            }
+            Send(context, File.ReadAllBytes(file), "application/octet-stream");
+        }
+
+        /// <summary>
+        /// The bytes from the byte a Range header asks for.
+        /// </summary>
+        private static void Send(HttpListenerContext context, byte[] bytes, string contentType)
+        {
+            string range = context.Request.Headers["Range"];
+            long from = range != null && range.StartsWith("bytes=", StringComparison.Ordinal) ? long.Parse(range.Substring(6).Split('-')[0]) : 0;
+            context.Response.ContentType = contentType;
+            if (range == null)
+            {
+                context.Response.ContentLength64 = bytes.Length;
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            }
+            else if (from >= bytes.Length)
+            {
+                context.Response.StatusCode = 416;
+                context.Response.AddHeader("Content-Range", $"bytes */{bytes.Length}");
+            }
+            else
+            {
+                context.Response.StatusCode = 206;
+                context.Response.AddHeader("Content-Range", $"bytes {from}-{bytes.Length - 1}/{bytes.Length}");
+                context.Response.ContentLength64 = bytes.Length - from;
+                context.Response.OutputStream.Write(bytes, (int)from, (int)(bytes.Length - from));
             }
         }
 
