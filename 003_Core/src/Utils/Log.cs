@@ -15,6 +15,8 @@ namespace Core.Utils
         /// </summary>
         public static void Init()
         {
+            //从程序目录下的log4net.config读取配置。
+            XmlConfigurator.Configure(new System.IO.FileInfo(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log4net.config")));
             //创建ILog实例。
             log = LogManager.GetLogger("BidLogger"); 
         }
