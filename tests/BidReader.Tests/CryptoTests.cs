@@ -50,6 +50,34 @@ namespace BidReader.Tests
             Assert.Equal(Data(length), plain.ToArray());
         }
 
+        /// <summary>
+        /// Hands out at most 1000 bytes a read, as a network stream may.
+        /// </summary>
+        private class TrickleStream : MemoryStream
+        {
+            public TrickleStream(byte[] data) : base(data)
+            {
+            }
+
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                return base.Read(buffer, offset, Math.Min(count, 1000));
+            }
+        }
+
+        [Fact]
+        public void StreamsThatReadShortRoundTripWhole()
+        {
+            byte[] cipher = EncryptStream(Data(10000), PaddingStyle.Pkcs7);
+            MemoryStream trickled = new MemoryStream();
+            SM4.EncryptCBC(new TrickleStream(Data(10000)), trickled, Key, IV);
+            Assert.Equal(cipher, trickled.ToArray());
+
+            MemoryStream plain = new MemoryStream();
+            SM4.DecryptCBC(new TrickleStream(cipher), plain, Key, IV);
+            Assert.Equal(Data(10000), plain.ToArray());
+        }
+
         [Fact]
         public void AWrongKeyDoesNotGiveTheDataBack()
         {

@@ -108,9 +108,9 @@ namespace Core.Model
             {
                 if (报价方式 == "Percent")
                 {
-                    // _显示内容 must be non-null whenever 列内容 is set, otherwise EndsWith throws;
-                    // decimal.Parse also throws on non-numeric 列内容.
-                    if (!string.IsNullOrEmpty(_列内容) && !_显示内容.EndsWith("%"))
+                    // A stored value with no shown text yet (e.g. just loaded) is shown from 列内容;
+                    // decimal.Parse throws on non-numeric 列内容.
+                    if (!string.IsNullOrEmpty(_列内容) && !(_显示内容 ?? "").EndsWith("%"))
                     {
                         return (decimal.Parse(_列内容.ToString()) * 100).ToString("0.####")+"%";
                     }
@@ -182,7 +182,7 @@ namespace Core.Model
                     {
                         _列内容 = value;
                     }
-                    if (报价方式 == "String" && value.Length<=100)
+                    if (报价方式 != "Percent" && 报价方式 != "Float" && value.Length<=100)
                     {
                         _列内容 = value;
                     }
@@ -199,7 +199,7 @@ namespace Core.Model
                             _列内容 = value;
                         }
                     }
-                    else
+                    else if (报价方式 != "Float" || string.IsNullOrEmpty(value))
                     {
                         if (value.Length <= 100)
                         {

@@ -17,7 +17,7 @@ namespace Core.UI
 
         private static void OnLabelChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            (sender as AutoInput).Label = e.NewValue;
+            (sender as AutoInput).SetCurrentValue(LabelProperty, e.NewValue);
         }
 
         public object Label
@@ -82,7 +82,7 @@ namespace Core.UI
 
         private static void OnLabelWithChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            (sender as AutoInput).LabelWidth = e.NewValue;
+            (sender as AutoInput).SetCurrentValue(LabelWidthProperty, e.NewValue);
         }
         public object LabelWidth
         {
@@ -96,7 +96,7 @@ namespace Core.UI
        DependencyProperty.Register("TextWidth", typeof(object), typeof(AutoInput), new PropertyMetadata(300.0, OnTextWithChanged));
         private static void OnTextWithChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            (sender as AutoInput).TextWidth = e.NewValue;
+            (sender as AutoInput).SetCurrentValue(TextWidthProperty, e.NewValue);
         }
         public object TextWidth
         {

@@ -17,7 +17,7 @@ namespace Core.UI
 
         private static void OnLabelChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            (sender as InPutTextBox).Label = e.NewValue as string;
+            (sender as InPutTextBox).SetCurrentValue(LabelProperty, e.NewValue);
         }
 
         public string Label
@@ -34,7 +34,7 @@ namespace Core.UI
 
         private static void OnWatermarkChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            (sender as InPutTextBox).Watermark = e.NewValue as string;
+            (sender as InPutTextBox).SetCurrentValue(WatermarkProperty, e.NewValue);
         }
 
         public string Watermark
@@ -100,7 +100,7 @@ namespace Core.UI
         DependencyProperty.Register("LabelWidth", typeof(object), typeof(InPutTextBox), new PropertyMetadata(160.0, OnLabelWithChanged));
         private static void OnLabelWithChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            (sender as InPutTextBox).LabelWidth = e.NewValue;
+            (sender as InPutTextBox).SetCurrentValue(LabelWidthProperty, e.NewValue);
         }
         public object LabelWidth
         {
@@ -120,7 +120,7 @@ namespace Core.UI
        DependencyProperty.Register("TextWidth", typeof(object), typeof(InPutTextBox), new PropertyMetadata(double.NaN, OnTextWithChanged));
         private static void OnTextWithChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            (sender as InPutTextBox).TextWidth = e.NewValue;
+            (sender as InPutTextBox).SetCurrentValue(TextWidthProperty, e.NewValue);
         }
         public object TextWidth
         {
@@ -135,7 +135,7 @@ namespace Core.UI
 DependencyProperty.Register("TextMinWidth", typeof(object), typeof(InPutTextBox), new PropertyMetadata(200.0, OnTextMinWidthChanged));
         private static void OnTextMinWidthChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            (sender as InPutTextBox).TextMinWidth = e.NewValue;
+            (sender as InPutTextBox).SetCurrentValue(TextMinWidthProperty, e.NewValue);
         }
         public object TextMinWidth
         {

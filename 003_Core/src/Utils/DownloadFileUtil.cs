@@ -54,7 +54,7 @@ namespace Core.Utils
             // progress receives (percent, size text, finished, sender); finished with -1 means
             // failure.
             cancel = false;
-            Directory.CreateDirectory(Path.GetDirectoryName(strFileName));
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(strFileName)));
 
             long SPosition = 0;
             // An existing file is treated as a partial download: its length becomes the resume
@@ -93,6 +93,13 @@ namespace Core.Utils
                             // 1000 bytes gives Content-Length 600 and Content-Range length 1000.
                             totalBytes = response.Content.Headers.ContentRange.Length;
                         }
+                        else if (response.StatusCode == HttpStatusCode.OK)
+                        {
+                            // A server that ignores Range sends the whole file, which replaces the
+                            // partial one.
+                            SPosition = 0;
+                            File.Delete(strFileName);
+                        }
 
                         long downloadSpeed = 0;
 
@@ -105,9 +112,10 @@ namespace Core.Utils
                             int seconds = DateTime.Now.Second;
                             int nTimes = 0;
                             // A read that throws, including one that times out, goes to the inner
-                            // catch and is reported as a failure.
+                            // catch and is reported as a failure. The body of an error status is
+                            // not written to the file.
                             stream.ReadTimeout = 5000; //5000 ms超时
-                            while (!cancel)
+                            while (!cancel && response.IsSuccessStatusCode)
                             {
                                 //读取服务器端数据
                                 nReadSize = stream.Read(bytes, 0, nSize);//实际读取到的大小
@@ -161,8 +169,8 @@ namespace Core.Utils
                             }
                             else
                             {
-                                // Cancel, a stream that ends early, or an unknown total all end
-                                // here with -1.
+                                // Cancel, a stream that ends early, an error status or an unknown
+                                // total all end here with -1.
                                 progress(-1, Size, true, sender);//文件下载失败！
                             }
                         }
@@ -193,7 +201,7 @@ namespace Core.Utils
                 // This method reports through progress from WebClient events and returns as soon
                 // as the download has started.
                 cancel = false;
-                Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
                 Size = "";
                 using (WebClient webclient = new WebClient())
                 {
@@ -228,7 +236,7 @@ namespace Core.Utils
                             Console.WriteLine(e.Error);
                         }
                     };
-                    Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+                    Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
                     webclient.DownloadFileAsync(new System.Uri(httpUrl), fileName);
                 }
             }
@@ -272,7 +280,7 @@ namespace Core.Utils
                             Console.WriteLine(e.Error);
                         }
                     };
-                    Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+                    Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(fileName)));
                     webclient.DownloadFileAsync(new System.Uri(httpUrl), fileName);
                     // A false result from ShowModel cancels the download. Value requires ShowModel
                     // to return a non-null result.

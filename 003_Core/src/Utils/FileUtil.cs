@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.IO;
@@ -19,9 +20,10 @@ namespace Core.Utils
     public class FileUtil
     {
         /// <summary>
-        /// Maps a watched file path to its callback. Entries are never removed here.
+        /// Maps a watched file path to its callback. Entries are never removed here. Registration and
+        /// the watchers' thread-pool callbacks use it at the same time.
         /// </summary>
-        static Dictionary<string, Action> FileWatcherActions = new Dictionary<string, Action>();
+        static ConcurrentDictionary<string, Action> FileWatcherActions = new ConcurrentDictionary<string, Action>();
 
         /// <summary>
         /// Replaces dest with source. dest is deleted first, so an existing target folder is gone
@@ -297,7 +299,7 @@ namespace Core.Utils
                 watcher.Changed += new FileSystemEventHandler(FileWatcher_Changed);
                 watcher.Deleted += new FileSystemEventHandler(FileWatcher_Changed);
                 watcher.Error += FileHelper_Error;
-                FileWatcherActions.Add(source, action);
+                FileWatcherActions.TryAdd(source, action);
             }
         }
 

@@ -13,19 +13,22 @@ namespace Core.Utils
             // overwritten and then deleted.
             string FilePath = Path.Combine(Path.GetDirectoryName(PDFFile), "temp.pdf");
             File.Copy(PDFFile, FilePath, true);
-            PdfReader reader = new PdfReader(FilePath);
-            Document document = new iTextSharp.text.Document();
-            // PdfCopy copies the pages into a new document, writing over the original path, but
-            // not the outline.
-            PdfCopy copy = new PdfCopy(document, new FileStream(PDFFile, FileMode.Create));
-            document.Open();
-            for (int i = 1; i <= reader.NumberOfPages; i++)
+            MemoryStream output = new MemoryStream();
+            using (PdfReader reader = new PdfReader(FilePath))
             {
-                copy.AddPage(copy.GetImportedPage(reader, i));
+                Document document = new iTextSharp.text.Document();
+                // PdfCopy copies the pages, but not the outline, into a new document in memory,
+                // which replaces the original file only once every page is copied.
+                PdfCopy copy = new PdfCopy(document, output);
+                document.Open();
+                for (int i = 1; i <= reader.NumberOfPages; i++)
+                {
+                    copy.AddPage(copy.GetImportedPage(reader, i));
+                }
+                document.Close();
+                copy.Close();
             }
-            document.Close();
-            reader.Close();
-            copy.Close();
+            File.WriteAllBytes(PDFFile, output.ToArray());
             File.Delete(FilePath);
         }
 
@@ -33,14 +36,17 @@ namespace Core.Utils
         {
             try
             {
-                // Round-trips the file through PdfStamper and rewrites it in place. Failures are
-                // only logged.
+                // Round-trips the file through PdfStamper and rewrites it in place once stamping
+                // has succeeded. Failures are only logged and leave the file as it was.
                 string FilePath = Path.Combine(Path.GetDirectoryName(PDFFile), "temp.pdf");
                 File.Copy(PDFFile, FilePath, true);
-                PdfReader reader = new PdfReader(FilePath);
-                PdfStamper copy = new PdfStamper(reader, new FileStream(PDFFile, FileMode.Create));
-                copy.Close();
-                reader.Close();
+                MemoryStream output = new MemoryStream();
+                using (PdfReader reader = new PdfReader(FilePath))
+                {
+                    PdfStamper copy = new PdfStamper(reader, output);
+                    copy.Close();
+                }
+                File.WriteAllBytes(PDFFile, output.ToArray());
                 File.Delete(FilePath);
             }
             catch (Exception ex)

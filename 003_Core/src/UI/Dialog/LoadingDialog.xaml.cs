@@ -33,14 +33,21 @@ namespace Core.UI.Dialog
 
         /// <summary>
         /// The action runs off the UI thread. The dialog is then closed and ShowLoading cleared
-        /// back on the UI thread, after the action returns. Loaded can fire again if the control is
-        /// re-attached, which would run the action again.
+        /// back on the UI thread, after the action returns or throws; an error is logged. Loaded
+        /// can fire again if the control is re-attached, which would run the action again.
         /// </summary>
         private void LoadingDialog_Loaded(object sender, RoutedEventArgs e)
         {
             Utils.AsyncUtil.RunAsync(() =>
             {
-                _action?.Invoke();
+                try
+                {
+                    _action?.Invoke();
+                }
+                catch (Exception ex)
+                {
+                    Utils.Log.Error("加载失败：", ex);
+                }
                 // CloseDialog and ShowLoading touch UI state, hence the dispatcher hop.
                 Application.Current.Dispatcher.Invoke(() =>
                 {

@@ -54,7 +54,7 @@ namespace Core.Utils.Crypto
 
             do
             {
-                inLength = input.Read(inBuffer, 0, bufferSize);
+                inLength = ReadFull(input, inBuffer);
                 // A full buffer is encrypted and written as it is. The first short read ends the
                 // loop.
                 if (inLength == bufferSize)
@@ -125,7 +125,7 @@ namespace Core.Utils.Crypto
             byte[] outBuffer = new byte[bufferSize];
             do
             {
-                inLength = input.Read(inBuffer, 0, bufferSize);
+                inLength = ReadFull(input, inBuffer);
                 if (inLength > 0)
                 {
                     // More input follows, so the held plaintext has no padding and is written
@@ -175,5 +175,20 @@ namespace Core.Utils.Crypto
         }
 
         #endregion
+
+        /// <summary>
+        /// Reads until the buffer is full or the input ends, so that only the last read comes up
+        /// short.
+        /// </summary>
+        private static int ReadFull(Stream input, byte[] buffer)
+        {
+            int length = 0;
+            int read;
+            while (length < buffer.Length && (read = input.Read(buffer, length, buffer.Length - length)) > 0)
+            {
+                length += read;
+            }
+            return length;
+        }
     }
 }

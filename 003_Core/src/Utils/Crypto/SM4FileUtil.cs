@@ -27,13 +27,11 @@ namespace Core.Utils.Crypto
 
             // Output is created before the input is opened. If readPath cannot be opened, an empty
             // file is left at writePath.
-            FileStream fsw = new FileStream(writePath, FileMode.Create);
-            FileStream fs = new FileStream(readPath, FileMode.Open);
-
-            SM4.EncryptCBC(fs, fsw, keybytes, ivbytes);
-
-            fs.Close();
-            fsw.Close();
+            using (FileStream fsw = new FileStream(writePath, FileMode.Create))
+            using (FileStream fs = new FileStream(readPath, FileMode.Open))
+            {
+                SM4.EncryptCBC(fs, fsw, keybytes, ivbytes);
+            }
         }
 
         /// <summary>   
@@ -50,13 +48,11 @@ namespace Core.Utils.Crypto
                 File.Delete(writePath);
             }
 
-            FileStream fsw = new FileStream(writePath, FileMode.Create);
-            FileStream fs = new FileStream(readPath, FileMode.Open);
-
-            SM4.DecryptCBC(fs, fsw, keybytes, ivbytes);
-
-            fs.Close();
-            fsw.Close();
+            using (FileStream fsw = new FileStream(writePath, FileMode.Create))
+            using (FileStream fs = new FileStream(readPath, FileMode.Open))
+            {
+                SM4.DecryptCBC(fs, fsw, keybytes, ivbytes);
+            }
         }
 
         #endregion

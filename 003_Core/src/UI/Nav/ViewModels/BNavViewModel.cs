@@ -143,6 +143,8 @@ namespace Core.UI.Nav.ViewModels
                     {
                         var error = nr.Error;
                         var result = nr.Result;
+                        // A failed navigation leaves the entry unloaded and unselected.
+                        if (error != null) return;
                         _curItem.Loaded = true;
 
                         _curItem.IsSelected = true;

@@ -135,6 +135,8 @@ namespace Core.UI.Nav.ViewModels
                     {
                         var error = nr.Error;
                         var result = nr.Result;
+                        // A failed navigation leaves the entry unloaded and unselected.
+                        if (error != null) return;
                         _curItem.Loaded = true;
 
                         // IsSelected is set again after navigation. Because of the equality check,

@@ -71,6 +71,8 @@ namespace Core.UI.Nav.ViewModels
                     {
                         var error = nr.Error;
                         var result = nr.Result;
+                        // A failed navigation leaves the entry unloaded and unselected.
+                        if (error != null) return;
                         _curItem.Loaded = true;
                         // Keyed by Path, so the last entry loaded for a path wins.
                         _containerProvider.Resolve<GEditorModel>().NavLoaded[path] = _curItem;
