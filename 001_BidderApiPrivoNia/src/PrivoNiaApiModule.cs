@@ -20,6 +20,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Xml;
@@ -34,6 +35,7 @@ namespace BidderApi.PrivoNia
         private IContainerProvider _containerProvider;
         private IEventAggregator _ea;
         private bool cancle;
+        private int finished;
 
         public void OnInitialized(IContainerProvider containerProvider)
         {
@@ -202,8 +204,8 @@ namespace BidderApi.PrivoNia
                 string workDir = Path.Combine(slnService.CurrentSln.WorkDir, dict["sectionId"]);
                 string tmpDir = slnService.CurrentSln.WorkDirTemp;
                 BidderFileInfoList sectionBidderList = await bidApiClient.GetSectionBidderDetail(dict["sectionId"]);
-                // 通过URL导入的时候，标段列表是空的，这里特殊处理。
-                if (readerModel.Current == null)
+                // 通过URL导入的时候，标段列表是空的，这里特殊处理；之前的标段不再沿用。
+                if (readerModel.Current == null || !readerModel.Current.ID.Equals(dict["sectionId"]))
                 {
                     readerModel.Current = new Core.Model.Reader.Section()
                     {
@@ -235,7 +237,7 @@ namespace BidderApi.PrivoNia
                             readerItem.bidderName = bidderFile.bidderName;
                             readerItem.bidderLicenseNumber = bidderFile.bidderLicenseNumber;
                             readerItem.anonymityBidCode = bidderFile.anonymityBidCode;
-                            readerItem.plaintextFileUrl = bidderFile.plainFileUrl.Replace("https", "http");
+                            readerItem.plaintextFileUrl = bidderFile.plainFileUrl;
                             readerItem.sectionId = dict["sectionId"];
                             readerItem.sectionName = sectionBidderList.sectionName;
                             readerModel.Current.Items.Add(readerItem);
@@ -257,6 +259,7 @@ namespace BidderApi.PrivoNia
                 }
                 ConcurrentQueue<ReaderItem> queue = new ConcurrentQueue<ReaderItem>(readerModel.Current.Items);
                 cancle = false;
+                finished = 0;
 
                 ReaderItem item1 = null;
                 queue.TryDequeue(out item1);
@@ -346,7 +349,13 @@ namespace BidderApi.PrivoNia
                     {
                         if (e != 100)
                         {
-                            Task.Run(()=> Downloadfile(workDir, tmpDir, queue, item));
+                            // 下载失败时重试，三次后报下载失败
+                            if (cancle || ++item.retryDownloadTime < 3)
+                            {
+                                Task.Run(()=> Downloadfile(workDir, tmpDir, queue, item));
+                                return;
+                            }
+                            _ea.GetEvent<DataEvent>().Publish("data://DownLoadError");
                             return;
                         }
                         TarUtil.unstar(fullTarPath, tarPath);
@@ -402,7 +411,8 @@ namespace BidderApi.PrivoNia
                         return;
                     }
                 }
-                if (readerModel.Current.Items.Count > 0)
+                // 多个下载线程都会走到这里，只由第一个完成
+                if (readerModel.Current.Items.Count > 0 && Interlocked.Exchange(ref finished, 1) == 0)
                 {
                     GConfig config = _containerProvider.Resolve<GConfig>();
                     config.Menus[0].Loaded = true;

@@ -56,6 +56,8 @@ namespace BidReader.Tests
             File.WriteAllText(Path.Combine(bidderDir, "投标文件.xml"), "<项目信息 />");
             File.WriteAllText(Path.Combine(bidderDir, "files", "投标函.pdf"), "%PDF-1.4 投标函");
             TarUtil.AppendPath(sln.WorkDir, bidderDir, package);
+            Directory.CreateDirectory(sln.WorkDirTemp);
+            File.WriteAllText(Path.Combine(sln.WorkDirTemp, "1001-91110000B.tar"), "partial");
 
             GReaderModel reader = container.Resolve<GReaderModel>();
             reader.SectionId = "1001";
@@ -67,10 +69,12 @@ namespace BidReader.Tests
             commands.SaveCommand.Execute(null);
             GC.KeepAlive(window);
 
-            Assert.Equal(new[] { "1001/91110000A/files/投标函.pdf", "1001/91110000A/投标文件.xml", "data.json" }, TarNames(package).OrderBy(n => n, StringComparer.Ordinal));
+            Assert.Equal(new[] { "1001/91110000A/files/投标函.pdf", "1001/91110000A/投标文件.xml", "data.json", "temp.tar" }, TarNames(package).OrderBy(n => n, StringComparer.Ordinal));
 
             SolutionModel opened = new SolutionModel { WorkRoot = Path.Combine(Dir, "open") };
             opened.InitSln(package);
+            TarUtil.unstar(Path.Combine(opened.WorkDir, "temp.tar"), opened.WorkDirTemp);
+            Assert.Equal("partial", File.ReadAllText(Path.Combine(opened.WorkDirTemp, "1001-91110000B.tar")));
             GReaderModel read = File.ReadAllText(Path.Combine(opened.WorkDir, "data.json")).DeserializeObjectFromJson_NJ<GReaderModel>();
             Section current = read.标段列表.First(s => s.ID.Equals(read.SectionId));
             Assert.Equal("一标段（更正）", current.标段名称);

@@ -55,6 +55,7 @@ namespace BidderApi.PrivoNia.ViewModels
             // A successful send always restarts the countdown at 60 and shows it.
             if (UrlUtil.IsUrlMatching(obj, "oauth://", "SendSmsSucessed")) {
                 this.ReSendTime = 60;
+                this.ReSendTimeText = " | " + ReSendTime + "s后重新发送";
                 this.ShowReSendTime = true;
                 dispatcherTimer.Start();
             }
@@ -79,8 +80,8 @@ namespace BidderApi.PrivoNia.ViewModels
             // The mask is closed before the login request is published.
             _slnService.CloseFullWindow();  //关闭遮罩
             
-            // Phone and VerifyCode are placed into the URL as they stand.
-            _ea.GetEvent<OauthEvent>().Publish($"oauth://LoginBySms?Phone={Phone}&VerifyCode={VerifyCode}");
+            // Phone and VerifyCode are escaped so that an & or = inside them cannot split the query.
+            _ea.GetEvent<OauthEvent>().Publish($"oauth://LoginBySms?Phone={Uri.EscapeDataString(Phone ?? "")}&VerifyCode={Uri.EscapeDataString(VerifyCode ?? "")}");
         }
 
         public RelayCommand SendSmsCommand
@@ -94,7 +95,7 @@ namespace BidderApi.PrivoNia.ViewModels
         {
             // Asks for an SMS code to be sent to Phone. The countdown starts only when
             // SendSmsSucessed comes back.
-            _ea.GetEvent<OauthEvent>().Publish($"oauth://SendSms?Phone={Phone}");
+            _ea.GetEvent<OauthEvent>().Publish($"oauth://SendSms?Phone={Uri.EscapeDataString(Phone ?? "")}");
         }
 
         public RelayCommand ConfirmCommond

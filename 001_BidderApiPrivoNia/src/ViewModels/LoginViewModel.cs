@@ -59,6 +59,7 @@ namespace BidderApi.PrivoNia.ViewModels
             // from the full time.
             if (UrlUtil.IsUrlMatching(obj, "oauth://", "SendSmsSucessed")) {
                 this.ReSendTime = 60;
+                this.ReSendTimeText = " | " + ReSendTime + "s后重新发送";
                 this.ShowReSendTime = true;
                 dispatcherTimer.Start();
             }
@@ -96,8 +97,8 @@ namespace BidderApi.PrivoNia.ViewModels
 
         private void SendSmHandler(Object sender)
         {
-            // Name goes into the URL as typed, as the phone the code is sent to.
-            _ea.GetEvent<OauthEvent>().Publish($"oauth://SendSms?Phone={Name}");
+            // Name goes into the URL, escaped, as the phone the code is sent to.
+            _ea.GetEvent<OauthEvent>().Publish($"oauth://SendSms?Phone={Uri.EscapeDataString(Name ?? "")}");
         }
 
         public RelayCommand ConfirmCommond

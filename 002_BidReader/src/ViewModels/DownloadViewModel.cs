@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows;
 using Core.Command;
 using Core.Events;
@@ -66,9 +67,9 @@ namespace BidReader.ViewModels
                 var progress = param["progress"];
                 bool _hava = false;
 
-                // This loop reads the collection on the event's thread, while Add and Remove run
-                // on the dispatcher.
-                foreach (var item in dowloadInfos)
+                // This loop reads a copy taken on the dispatcher, where Add and Remove run, so
+                // events on other threads never enumerate the list while it changes.
+                foreach (var item in Application.Current.Dispatcher.Invoke(() => dowloadInfos.ToList()))
                 {
                     if (item.bidderLicenseNumber.Equals(bidderLicenseNumber))
                     {
@@ -107,9 +108,8 @@ namespace BidReader.ViewModels
             {
                 var param = obj.ParseQueryString();
                 var bidderLicenseNumber = param["bidderLicenseNumber"];
-                // Break right after Remove is required. Continuing the foreach after the
-                // collection changes would throw.
-                foreach (var item in dowloadInfos)
+                // The loop reads a copy taken on the dispatcher; Remove changes the list itself.
+                foreach (var item in Application.Current.Dispatcher.Invoke(() => dowloadInfos.ToList()))
                 {
                     if (item.bidderLicenseNumber.Equals(bidderLicenseNumber))
                     {

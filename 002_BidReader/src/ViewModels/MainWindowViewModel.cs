@@ -92,6 +92,10 @@ namespace BidReader.ViewModels
                     // holding the same container instance see the new data.
                     var _model = _containerProvider.Resolve<GReaderModel>();
                     var extractFile = Path.Combine(slnService.CurrentSln.WorkDir, "data.json");
+                    // What the previous package left is dropped, so a package without data.json is
+                    // rejected below instead of showing the previous bidders.
+                    FileUtil.FileDelete(extractFile, 5);
+                    _model.Current = null;
                     // Only data.json is extracted here. Bidder PDFs are pulled from the archive
                     // lazily when a document is opened.
                     TarUtil.ExtractToFileDirectory(_path, "data.json", _slnService.CurrentSln.WorkDir);
@@ -126,10 +130,11 @@ namespace BidReader.ViewModels
                         for (int i = 0; i < _model.Current.Items.Count; i++)
                         {
                             var item = _model.Current.Items[i];
-                            // A single bidder not marked downloaded rejects the whole package.
-                            // Menu entries already added for earlier bidders stay in the list.
+                            // A single bidder not marked downloaded rejects the whole package,
+                            // and the entries already added for earlier bidders are removed.
                             if (!item.downloaded)
                             {
+                                _gConfig.Menus.Clear();
                                 slnService.Warning(() => { }, "此文件未下载完成，请选择正确的下载文件！", "系统提示", "知道了", null);
                                 return;
                             }

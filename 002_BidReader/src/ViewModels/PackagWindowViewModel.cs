@@ -13,6 +13,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Linq;
 using System.Windows;
 
 namespace BidReader.ViewModels
@@ -88,7 +89,7 @@ namespace BidReader.ViewModels
                 TarUtil.Append(reader_file_path, _slnService.CurrentSln.FullName);
                 DispatcherUtil.Delay(1);
 
-                if (System.IO.Directory.Exists(System.IO.Path.Combine(slnService.CurrentSln.WorkDir, "temp.tar")))
+                if (System.IO.Directory.Exists(slnService.CurrentSln.WorkDirTemp))
                 {
                     TarUtil.tar(slnService.CurrentSln.WorkDirTemp, System.IO.Path.Combine(slnService.CurrentSln.WorkDir, "temp.tar"));
                     DispatcherUtil.Delay(1);
@@ -208,7 +209,8 @@ namespace BidReader.ViewModels
                 var progress = arg["progress"];
                 var completed = arg["completed"];
                 var isNewOne = false;
-                foreach (var dowloadInfo in dowloadInfos)
+                // 在界面线程上取一份副本遍历，列表只在界面线程上增删
+                foreach (var dowloadInfo in Application.Current.Dispatcher.Invoke(() => dowloadInfos.ToList()))
                 {
                     if (dowloadInfo.bidderLicenseNumber.Equals(bidderLicenseNumber))
                     {
@@ -251,7 +253,7 @@ namespace BidReader.ViewModels
 
                 var 投标单位编号 = arg["bidderLicenseNumber"];
 
-                foreach (var item in dowloadInfos)
+                foreach (var item in Application.Current.Dispatcher.Invoke(() => dowloadInfos.ToList()))
                 {
                     if (item.bidderLicenseNumber.Equals(投标单位编号))
                     {
@@ -377,6 +379,7 @@ namespace BidReader.ViewModels
                     var _gModel = _containerProvider.Resolve<GReaderModel>();
                     _gModel.标段列表.Clear();
                     _gModel.Current = null;
+                    DownloadEnabled = false;
 
                     FileName = saveFileDialog.FileName;
                     //获取磁盘空间
@@ -411,9 +414,8 @@ namespace BidReader.ViewModels
                         //读取 data.json
 
                         var reader = System.IO.File.ReadAllText(json_file_path).DeserializeObjectFromJson_NJ<GReaderModel>();
-                        reader.CopyTo(_gModel);
 
-                        if (!_gConfig.ID.Equals(_gModel.SectionId))
+                        if (!_gConfig.ID.Equals(reader.SectionId))
                         {
                             _slnService.Warning(() =>
                             {
@@ -424,6 +426,7 @@ namespace BidReader.ViewModels
                             return;
 
                         }
+                        reader.CopyTo(_gModel);
                     }
                     TarUtil.ExtractToFileDirectory(FileName, "*.tar", _slnService.CurrentSln.WorkDir);
 
@@ -447,9 +450,10 @@ namespace BidReader.ViewModels
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                _slnService.CurrentSln.IsLoaded = false;
+                _slnService.Warning(() => { }, "所选文件无法打开：" + ex.Message + "\n请重新选择", "系统提示", "知道了");
             }
 
 

@@ -139,7 +139,7 @@ namespace BidderApi.PrivoNia.Model.Login
                     _slnService.Warning(() => { }, "请输入手机号码", "提示信息", "知道了", () => { });
                 }
 
-            }, () => true)
+            }, () => !Sending && !ShowReSendTime)
                 .ObservesProperty(() => Sending)
                 .ObservesProperty(() => Phone).ObservesProperty(() => ShowReSendTime);
 
