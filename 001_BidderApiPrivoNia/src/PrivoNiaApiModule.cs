@@ -61,13 +61,11 @@ namespace BidderApi.PrivoNia
                 bool respone = await bidApiClient.SendSms(paras["Phone"]);
                 if (respone)
                 {
-                    EventAggregator aggregator = _containerProvider.Resolve<IEventAggregator>() as EventAggregator;
-                    aggregator.GetEvent<OauthEvent>().Publish("oauth://SendSmsSucessed");
+                    _ea.GetEvent<OauthEvent>().Publish("oauth://SendSmsSucessed");
                 }
             }
             if (UrlUtil.IsUrlMatching(obj, "oauth://", "Login"))
             {
-                Dictionary<string, string> paras = UrlUtil.ParseQueryString(obj);
                 SlnService slnService = _containerProvider.Resolve<SlnService>();
                 slnService.AlertDialogWindow("LoginView");
             }
@@ -78,8 +76,7 @@ namespace BidderApi.PrivoNia
                 bool respone = await bidApiClient.LoginBySms(paras["Phone"], paras["VerifyCode"]);
                 if (respone)
                 {
-                    EventAggregator aggregator = _containerProvider.Resolve<IEventAggregator>() as EventAggregator;
-                    aggregator.GetEvent<OauthEvent>().Publish("oauth://LoginSucessed");
+                    _ea.GetEvent<OauthEvent>().Publish("oauth://LoginSucessed");
                 }
             }
             if (UrlUtil.IsUrlMatching(obj, "oauth://", "LoginByName"))
@@ -89,8 +86,7 @@ namespace BidderApi.PrivoNia
                 bool respone = await bidApiClient.LoginByName(paras["Name"], paras["Password"], paras["VerifyCode"]);
                 if (respone)
                 {
-                    EventAggregator aggregator = _containerProvider.Resolve<IEventAggregator>() as EventAggregator;
-                    aggregator.GetEvent<OauthEvent>().Publish("oauth://LoginSucessed");
+                    _ea.GetEvent<OauthEvent>().Publish("oauth://LoginSucessed");
                 }
             }
             if (UrlUtil.IsUrlMatching(obj, "oauth://", "LoginSucessed"))
@@ -109,7 +105,6 @@ namespace BidderApi.PrivoNia
                 Dictionary<string, string> paras = UrlUtil.ParseQueryString(obj);
                 string appId = paras["appId"];
 
-                GEditorModel editorModel = _containerProvider.Resolve<GEditorModel>();
                 BidApiClient bidApiClient = _containerProvider.Resolve<BaseBidApi>("BidApiClient") as BidApiClient;
                 try
                 {
@@ -125,7 +120,6 @@ namespace BidderApi.PrivoNia
                 }
                 catch (Exception)
                 {
-                    SlnService slnService = _containerProvider.Resolve<SlnService>();
                     _ea.GetEvent<UpgradeEvent>().Publish(string.Format("update://GetUpdateInfoError"));
                 }
             }
@@ -144,7 +138,6 @@ namespace BidderApi.PrivoNia
                 try
                 {
                     await bidApiClient.GetSectionDetail(sectionId);
-                    GConfig config = _containerProvider.Resolve<GConfig>();
                 }
                 catch (Exception)
                 {
@@ -164,10 +157,7 @@ namespace BidderApi.PrivoNia
             }
             if (UrlUtil.IsUrlMatching(obj, "data://", "GetSectionList"))
             {
-                Dictionary<string, string> paras = UrlUtil.ParseQueryString(obj);
-
                 GReaderModel readerModel = _containerProvider.Resolve<GReaderModel>();
-                GConfig config = _containerProvider.Resolve<GConfig>();
                 BidApiClient bidApiClient = _containerProvider.Resolve<BaseBidApi>("BidApiClient") as BidApiClient;
                 await bidApiClient.GetSectionList();
                 readerModel.标段列表.Clear();

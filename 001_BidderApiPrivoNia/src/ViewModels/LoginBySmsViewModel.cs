@@ -60,7 +60,6 @@ namespace BidderApi.PrivoNia.ViewModels
                 dispatcherTimer.Start();
             }
             if (UrlUtil.IsUrlMatching(obj, "oauth://", "LoginSucessed")) {
-                var slnService = _containerProvider.Resolve<SlnService>();
                 _slnService.CloseDialog();
             }
         }

@@ -64,7 +64,6 @@ namespace BidReader.ViewModels
 
         private void OauthEventReceived(string obj)
         {
-            var ea = _containerProvider.Resolve<IEventAggregator>();
         }
 
 
@@ -190,8 +189,7 @@ namespace BidReader.ViewModels
 
             ShowDownload = false;
             var ea = _containerProvider.Resolve<IEventAggregator>();
-            var e = _gConfig.ID;
-            ea.GetEvent<DataEvent>().Publish("data://GetBidderInfo?sectionId=" + e);
+            ea.GetEvent<DataEvent>().Publish("data://GetBidderInfo?sectionId=" + _gConfig.ID);
             ea.GetEvent<DataEvent>().Subscribe(DataEventReceived);
         }
 

@@ -216,9 +216,6 @@ namespace Core.Services {
                 dialogRegion.RemoveAll();
             }
             regionManager.RequestNavigate("BigContentRegion",path,nr => {
-                String error = nr.Error;
-                object result = nr.Result;
-
                 this.FixAirspace = true;
                 this.BigContentFixAirspace = false;
                 this.ShowBigContent = true;
@@ -322,9 +319,6 @@ namespace Core.Services {
             IRegion dialogRegion = regionManager.Regions["DialogRegion"];
             // The flags change in the callback after navigation completes, whatever its result.
             regionManager.RequestNavigate("DialogRegion",path,nr => {
-                String error = nr.Error;
-                object result = nr.Result;
-
                 this.FixAirspace = true;
                 if(this.showBigContent) {
                     this.BigContentFixAirspace = true;

@@ -22,7 +22,7 @@ namespace Core.UI
 
         public object Label
         {
-            get { return (object)GetValue(LabelProperty); }
+            get { return GetValue(LabelProperty); }
             set { SetValue(LabelProperty, value); }
         }
         /// <summary>
@@ -86,7 +86,7 @@ namespace Core.UI
         }
         public object LabelWidth
         {
-            get { return (object)GetValue(LabelWidthProperty); }
+            get { return GetValue(LabelWidthProperty); }
             set { SetValue(LabelWidthProperty, value); }
         }
         /// <summary>
@@ -100,7 +100,7 @@ namespace Core.UI
         }
         public object TextWidth
         {
-            get { return (object)GetValue(TextWidthProperty); }
+            get { return GetValue(TextWidthProperty); }
             set { SetValue(TextWidthProperty, value); }
         }
 

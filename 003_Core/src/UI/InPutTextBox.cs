@@ -104,7 +104,7 @@ namespace Core.UI
         }
         public object LabelWidth
         {
-            get { return (object)GetValue(LabelWidthProperty); }
+            get { return GetValue(LabelWidthProperty); }
             set { SetValue(LabelWidthProperty, value); }
         }
         /// <summary>
@@ -124,7 +124,7 @@ namespace Core.UI
         }
         public object TextWidth
         {
-            get { return (object)GetValue(TextWidthProperty); }
+            get { return GetValue(TextWidthProperty); }
             set { SetValue(TextWidthProperty, value); }
         }
 
@@ -139,7 +139,7 @@ DependencyProperty.Register("TextMinWidth", typeof(object), typeof(InPutTextBox)
         }
         public object TextMinWidth
         {
-            get { return (object)GetValue(TextMinWidthProperty); }
+            get { return GetValue(TextMinWidthProperty); }
             set { SetValue(TextMinWidthProperty, value); }
         }
 

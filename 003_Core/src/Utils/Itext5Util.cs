@@ -94,8 +94,8 @@ namespace Core.Utils
                 var pdfReader = new PdfReader(new RandomAccessFileOrArray(filepath), null);
                 try
                 {
-                    var names1 = pdfReader.AcroFields.GetSignatureNames();
-                    if (names1.Count > 0)
+                    var names = pdfReader.AcroFields.GetSignatureNames();
+                    if (names.Count > 0)
                     {
                         return true;
                     }

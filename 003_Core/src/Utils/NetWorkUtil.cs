@@ -13,8 +13,7 @@ namespace Core.Utils
         /// </summary>
         public static bool IsConnectionInternet()
         {
-            int i = 0;
-            if (InternetGetConnectedState(0, i) == true)//true说明计算机已经通过调制解调器，局域网或其他方式连接网络          
+            if (InternetGetConnectedState(0, 0) == true)//true说明计算机已经通过调制解调器，局域网或其他方式连接网络          
             {
                 return true;//有网  
             }

@@ -38,7 +38,6 @@ namespace Core.Utils
         {
             // Uses obj's runtime members on targetDeepCopyObj, so the target must be that type or
             // a derived one. ICloneable values are cloned and all others are shared by reference.
-            Type targetType = obj.GetType();
             //得到类中的所有成员
             foreach (MemberInfo memberInfo in obj.GetType().GetMembers())
             {

@@ -175,7 +175,7 @@ namespace BidderApi.PrivoNia.Model.Login
             this.Sending = true;
 
             Core.Utils.Log.Info($"尝试登录手机号 ==>{Phone}");
-            var success = await _apiClient.LoginBySms(Phone, VerifyCode);
+            await _apiClient.LoginBySms(Phone, VerifyCode);
 
             this.Sending = false;
         }

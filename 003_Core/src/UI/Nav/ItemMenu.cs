@@ -70,19 +70,14 @@ namespace Core.UI.Nav
                         _containerProvider.Resolve<Core.Model.GConfig>().current = this;
 
                         var regionManager = _containerProvider.Resolve<Prism.Regions.IRegionManager>();
-                        var applicationCommands = _containerProvider.Resolve<Command.IApplicationCommands>();
 
                         // Without a region named ContentRegion, selection is silently ignored. No
                         // navigation happens and Loaded stays false.
                         if (regionManager.Regions.ContainsRegionWithName("ContentRegion"))
                         {
-                            var region = regionManager.Regions["ContentRegion"];
-
                             var viewmodel = new Prism.Regions.NavigationParameters(Params);
                             regionManager.RequestNavigate("ContentRegion", Path, delegate (Prism.Regions.NavigationResult nr)
                             {
-                                var e = nr.Error;
-                                var res = nr.Result;
                                 // Loaded is set in the callback whatever the result, so a failed
                                 // navigation is also marked as loaded.
                                 Loaded = true;

@@ -134,7 +134,6 @@ namespace Core.UI.Nav.ViewModels
                     regionManager.RequestNavigate("ContentRegion", path, delegate (Prism.Regions.NavigationResult nr)
                     {
                         var error = nr.Error;
-                        var result = nr.Result;
                         // A failed navigation leaves the entry unloaded and unselected.
                         if (error != null) return;
                         _curItem.Loaded = true;

@@ -61,7 +61,6 @@ namespace Core.UI.Nav.ViewModels
                 {
                     _containerProvider.Resolve<GConfig>().current = _curItem;
                     var regionManager = _containerProvider.Resolve<IRegionManager>();
-                    var applicationCommands = _containerProvider.Resolve<IApplicationCommands>();
 
                     // The indexer requires ContentRegion to exist before navigation.
                     var region = regionManager.Regions["ContentRegion"];
@@ -70,7 +69,6 @@ namespace Core.UI.Nav.ViewModels
                     regionManager.RequestNavigate("ContentRegion", path, delegate(NavigationResult nr)
                     {
                         var error = nr.Error;
-                        var result = nr.Result;
                         // A failed navigation leaves the entry unloaded and unselected.
                         if (error != null) return;
                         _curItem.Loaded = true;
