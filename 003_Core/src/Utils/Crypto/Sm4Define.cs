@@ -10,7 +10,7 @@ namespace Core.Utils.Crypto
         /// This is a bit mask for the offset within a segment, and it is valid only while
         /// segmentSize is a power of two. Example: 70000 &amp; 32767 = 4464.
         /// </summary>
-        public const int segmentSizeSub1 = (1 << 15) - 1;
+        public const int segmentSizeSub1 = segmentSize - 1;
         public const bool encryptHeader = false;
     }
 }
