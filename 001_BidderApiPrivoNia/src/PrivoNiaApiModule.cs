@@ -329,7 +329,7 @@ namespace BidderApi.PrivoNia
                     ReaderItem ri = sender as ReaderItem;
 
                     string fullTarPath = Path.Combine(tmpDir, item.sectionId + "-" + ri.bidderLicenseNumber + ".tar");
-                    string tarPath =  Path.Combine(workDir, ri.bidderLicenseNumber);
+                    string unTarPath =  Path.Combine(workDir, ri.bidderLicenseNumber);
 
                     if (!completed)
                     {
@@ -348,12 +348,12 @@ namespace BidderApi.PrivoNia
                             _ea.GetEvent<DataEvent>().Publish("data://DownLoadError");
                             return;
                         }
-                        TarUtil.unstar(fullTarPath, tarPath);
+                        TarUtil.untar(fullTarPath, unTarPath);
 
                         XmlDocument doc = new XmlDocument();
                         doc.XmlResolver = null;
-                        doc.Load(Path.Combine(tarPath, "投标文件.xml"));
-                        if (!ParsingProInfo(doc, item, tarPath))
+                        doc.Load(Path.Combine(unTarPath, "投标文件.xml"));
+                        if (!ParsingProInfo(doc, item, unTarPath))
                         {
                             item.retryDownloadTime++;
                             FileUtil.FileDelete(fullTarPath, 5);
@@ -379,8 +379,8 @@ namespace BidderApi.PrivoNia
                         {
                             lock (SavingLocker)
                             {
-                                TarUtil.AppendPath(slnService.CurrentSln.WorkDir, tarPath, slnService.CurrentSln.FullName);
-                                FileUtil.DirectoryDelete(tarPath, 5);
+                                TarUtil.AppendPath(slnService.CurrentSln.WorkDir, unTarPath, slnService.CurrentSln.FullName);
+                                FileUtil.DirectoryDelete(unTarPath, 5);
                             }
                         }
 

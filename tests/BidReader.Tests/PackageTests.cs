@@ -73,7 +73,7 @@ namespace BidReader.Tests
 
             SolutionModel opened = new SolutionModel { WorkRoot = Path.Combine(Dir, "open") };
             opened.InitSln(package);
-            TarUtil.unstar(Path.Combine(opened.WorkDir, "temp.tar"), opened.WorkDirTemp);
+            TarUtil.untar(Path.Combine(opened.WorkDir, "temp.tar"), opened.WorkDirTemp);
             Assert.Equal("partial", File.ReadAllText(Path.Combine(opened.WorkDirTemp, "1001-91110000B.tar")));
             GReaderModel read = File.ReadAllText(Path.Combine(opened.WorkDir, "data.json")).DeserializeObjectFromJson_NJ<GReaderModel>();
             Section current = read.标段列表.First(s => s.ID.Equals(read.SectionId));

@@ -65,7 +65,7 @@ namespace BidReader.ViewModels
                 var bidderName = param["bidderName"];
                 var sectionName = param["sectionName"];
                 var progress = param["progress"];
-                bool _hava = false;
+                bool found = false;
 
                 // This loop reads a copy taken on the dispatcher, where Add and Remove run, so
                 // events on other threads never enumerate the list while it changes.
@@ -82,11 +82,11 @@ namespace BidReader.ViewModels
                         // A missing or non-numeric progress value goes through ToSafeInt rather
                         // than int.Parse.
                         item.progress = progress.ToSafeInt();
-                        _hava = true;
+                        found = true;
                         break;
                     }
                 }
-                if (!_hava)
+                if (!found)
                 {
                     var Info = new DowloadInfo
                     {
@@ -125,15 +125,15 @@ namespace BidReader.ViewModels
             obj.IsUrlMatching("data://", "DownLoadError");
         }
 
-        private string _项目名称;
+        private string _标段名称;
         public string 标段名称
         {
-            get { return _项目名称; }
+            get { return _标段名称; }
             set
             {
-                if (string.Equals(_项目名称, value, StringComparison.Ordinal)) return;
+                if (string.Equals(_标段名称, value, StringComparison.Ordinal)) return;
 
-                _项目名称 = value;
+                _标段名称 = value;
                 OnPropertyChanged(nameof(标段名称));
             }
         }
@@ -182,15 +182,15 @@ namespace BidReader.ViewModels
     /// </summary>
     public class DowloadInfo : NotifyModel
     {
-        private string _项目名称;
+        private string _标段名称;
         public string 标段名称
         {
-            get { return _项目名称; }
+            get { return _标段名称; }
             set
             {
-                if (string.Equals(_项目名称, value, StringComparison.Ordinal)) return;
+                if (string.Equals(_标段名称, value, StringComparison.Ordinal)) return;
 
-                _项目名称 = value;
+                _标段名称 = value;
                 OnPropertyChanged(nameof(标段名称));
             }
         }

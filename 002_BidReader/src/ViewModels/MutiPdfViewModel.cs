@@ -75,10 +75,10 @@ namespace BidReader.ViewModels
         public override void OnNavigatedTo(NavigationContext navigationContext)
         {
             base.OnNavigatedTo(navigationContext);
-            var parameters = navigationContext.Parameters["bidderLicenseNumber"];
+            var bidderLicenseNumber = navigationContext.Parameters["bidderLicenseNumber"];
             // A missing parameter becomes a string through ToSafeString. If no bidder matches,
             // _item and the document list stay as they were.
-            initPdf(parameters.ToSafeString());
+            initPdf(bidderLicenseNumber.ToSafeString());
             SelectedIndex = 0;
         }
 
@@ -143,35 +143,32 @@ namespace BidReader.ViewModels
             return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
 
-        /// <summary>
-        /// The parameter is a bidderLicenseNumber, not a file path.
-        /// </summary>
-        private void initPdf(string path)
+        private void initPdf(string bidderLicenseNumber)
         {
             var readerModel = _containerProvider.Resolve<GReaderModel>();
             var config = _containerProvider.Resolve<GConfig>();
             foreach (var item in readerModel.Current.Items)
             {
-                if (item.bidderLicenseNumber.Equals(path))
+                if (item.bidderLicenseNumber.Equals(bidderLicenseNumber))
                 {
                     _item = item;
                     文件组成 = new System.Collections.ObjectModel.ObservableCollection<BiddingDoc>(item.BiddingDocs.Where(doc =>
                     {
                         if (item != null)
                         {
-                            bool _b = true;//匿名显示暗标,非匿名显示明标
+                            bool visible = true;//匿名显示暗标,非匿名显示明标
                             // Alias is the anonymity switch. When it is on, only 暗标 documents are
                             // shown, and when it is off, only 明标 documents are shown. Other
                             // secrecy types never appear.
                             if (!config.Alias)
                             {
-                                _b = doc.fileSecrecyType == "明标";
+                                visible = doc.fileSecrecyType == "明标";
                             }
                             else
                             {
-                                _b = doc.fileSecrecyType == "暗标";
+                                visible = doc.fileSecrecyType == "暗标";
                             }
-                            return _b;
+                            return visible;
                         }
                         return false;
                     }));

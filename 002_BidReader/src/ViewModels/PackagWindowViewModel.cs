@@ -206,7 +206,7 @@ namespace BidReader.ViewModels
                 var sectionName = arg["sectionName"];
                 var progress = arg["progress"];
                 var completed = arg["completed"];
-                var isNewOne = false;
+                var found = false;
                 // 在界面线程上取一份副本遍历，列表只在界面线程上增删
                 foreach (var dowloadInfo in Application.Current.Dispatcher.Invoke(() => dowloadInfos.ToList()))
                 {
@@ -217,13 +217,13 @@ namespace BidReader.ViewModels
                         dowloadInfo.标段名称 = sectionName;
                         dowloadInfo.投标单位名称 = bidderName;
                         dowloadInfo.progress = progress.ToSafeInt();
-                        isNewOne = true;
+                        found = true;
                         break;
                     }
                 }
 
                 //要不然新建一个
-                if (!isNewOne)
+                if (!found)
                 {
                     var downloadItem = new DowloadInfo()
                     {
@@ -435,7 +435,7 @@ namespace BidReader.ViewModels
 
                     if (System.IO.File.Exists(temp_file_path))
                     {
-                        TarUtil.unstar(temp_file_path, _slnService.CurrentSln.WorkDirTemp);
+                        TarUtil.untar(temp_file_path, _slnService.CurrentSln.WorkDirTemp);
                     }
 
                     _slnService.CurrentSln.IsLoaded = true;

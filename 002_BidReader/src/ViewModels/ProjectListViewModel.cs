@@ -31,26 +31,26 @@ namespace BidReader.ViewModels
 
 
 
-            标段列表1 = _gModel.标段列表;
+            _标段列表 = _gModel.标段列表;
 
             _containerProvider.Resolve<IEventAggregator>().GetEvent<DataEvent>().Subscribe(DataEventReceived);
         }
 
 
 
-        private ObservableCollection<Section> 标段列表1;
+        private ObservableCollection<Section> _标段列表;
         public ObservableCollection<Section> 标段列表
         {
 
-            get { return 标段列表1; }
+            get { return _标段列表; }
             set
             {
-                if (Equals(标段列表1, value))
+                if (Equals(_标段列表, value))
                 {
                     return;
                 }
 
-                标段列表1 = value;
+                _标段列表 = value;
                 RaisePropertyChanged(nameof(标段列表));
             }
         }
@@ -238,7 +238,7 @@ namespace BidReader.ViewModels
             if (UrlUtil.IsUrlMatching(obj, "data://", "projectList"))
             {
                 //刷新列表
-                标段列表1 = _gModel.标段列表;
+                _标段列表 = _gModel.标段列表;
                 RaisePropertyChanged(nameof(标段列表));
                 //列表初始化
                 项目编号 = "";

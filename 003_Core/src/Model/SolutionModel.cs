@@ -128,7 +128,7 @@ namespace Core.Model
         public string GetDrive()
         {
             //默认安装盘符
-            string timeStamp = Path.GetPathRoot(SlnService.ExesRoot);
+            string theDrive = Path.GetPathRoot(SlnService.ExesRoot);
 
             // Starts from the root of SlnService.ExesRoot, then each ready fixed drive overwrites
             // it, so the last one listed wins. The install root is kept only when no fixed drive
@@ -137,10 +137,10 @@ namespace Core.Model
             {
                 if (drive.IsReady && drive.DriveType == DriveType.Fixed)
                 {
-                    timeStamp = drive.Name;
+                    theDrive = drive.Name;
                 }
             }
-            return timeStamp;
+            return theDrive;
         }
 
         /// <summary>
@@ -194,7 +194,7 @@ namespace Core.Model
                 if (extract)
                 {
                     //解压工程
-                    TarUtil.unstar(sln, this.WorkDir);
+                    TarUtil.untar(sln, this.WorkDir);
                 }
             }
             // Save waits on this flag, so it must stay the last step, after unpacking.

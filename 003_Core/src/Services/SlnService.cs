@@ -209,11 +209,11 @@ namespace Core.Services {
         /// </summary>
         public void FullWindow(String path,bool replace = false) {
             IRegionManager regionManager = this._containerProvider.Resolve<IRegionManager>();
-            IRegion dialogRegion = regionManager.Regions["BigContentRegion"];
+            IRegion bigContentRegion = regionManager.Regions["BigContentRegion"];
             // With replace, earlier views are removed so the new one is alone. Otherwise views
             // stack and CloseFullWindow removes them one at a time.
             if(replace) {
-                dialogRegion.RemoveAll();
+                bigContentRegion.RemoveAll();
             }
             regionManager.RequestNavigate("BigContentRegion",path,nr => {
                 this.FixAirspace = true;
@@ -228,12 +228,12 @@ namespace Core.Services {
         /// </summary>
         public void FullWindow(UserControl userControl,bool replace = false) {
             IRegionManager regionManager = this._containerProvider.Resolve<IRegionManager>();
-            IRegion dialogRegion = regionManager.Regions["BigContentRegion"];
+            IRegion bigContentRegion = regionManager.Regions["BigContentRegion"];
             if(replace) {
-                dialogRegion.RemoveAll();
+                bigContentRegion.RemoveAll();
             }
 
-            dialogRegion.Add(userControl);
+            bigContentRegion.Add(userControl);
 
             this.FixAirspace = true;
             this.BigContentFixAirspace = false;
@@ -241,10 +241,10 @@ namespace Core.Services {
         }
         public void CloseFullWindow() {
             IRegionManager regionManager = this._containerProvider.Resolve<IRegionManager>();
-            IRegion dialogRegion = regionManager.Regions["BigContentRegion"];
+            IRegion bigContentRegion = regionManager.Regions["BigContentRegion"];
             // Counts the active views and keeps the last one, which is treated as the top view and
             // removed.
-            IEnumerator<Object> enu = dialogRegion.ActiveViews.GetEnumerator();
+            IEnumerator<Object> enu = bigContentRegion.ActiveViews.GetEnumerator();
             int count = 0;
             Object currentView = null;
             while(enu.MoveNext()) {
@@ -253,7 +253,7 @@ namespace Core.Services {
                 Console.WriteLine(currentView);
             }
             if(currentView != null) {
-                dialogRegion.Remove(currentView);
+                bigContentRegion.Remove(currentView);
             }
             // count is taken before the removal, so 1 means the region is now empty and the full
             // view is hidden. With views still left the flags stay unchanged, and with none

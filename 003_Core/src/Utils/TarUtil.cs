@@ -51,7 +51,7 @@ namespace Core.Utils
         /// <summary>
         /// Unpacks every entry into dir.
         /// </summary>
-        public static void unstar(string tarFile, string dir)
+        public static void untar(string tarFile, string dir)
         {
             Extract(tarFile, dir, name => true);
         }

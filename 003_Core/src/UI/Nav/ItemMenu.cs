@@ -75,7 +75,7 @@ namespace Core.UI.Nav
                         // navigation happens and Loaded stays false.
                         if (regionManager.Regions.ContainsRegionWithName("ContentRegion"))
                         {
-                            var viewmodel = new Prism.Regions.NavigationParameters(Params);
+                            var parameters = new Prism.Regions.NavigationParameters(Params);
                             regionManager.RequestNavigate("ContentRegion", Path, delegate (Prism.Regions.NavigationResult nr)
                             {
                                 // Loaded is set in the callback whatever the result, so a failed
@@ -86,7 +86,7 @@ namespace Core.UI.Nav
                                 _containerProvider.Resolve<Core.Model.GEditorModel>().NavLoaded[Path] = this;
 
 
-                            }, viewmodel);
+                            }, parameters);
                         }
                     });
                 }

@@ -137,7 +137,7 @@ namespace Core.UI.Nav.ViewModels
                     // chosen.
                     var region = regionManager.Regions["ContentRegion"];
 
-                    var viewmodel = new NavigationParameters(_curItem.Params);
+                    var parameters = new NavigationParameters(_curItem.Params);
 
                     regionManager.RequestNavigate("ContentRegion", path, delegate (NavigationResult nr)
                     {
@@ -147,7 +147,7 @@ namespace Core.UI.Nav.ViewModels
                         _curItem.Loaded = true;
 
                         _curItem.IsSelected = true;
-                    }, viewmodel);
+                    }, parameters);
                 }
             }
         }

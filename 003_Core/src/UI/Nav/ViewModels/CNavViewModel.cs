@@ -129,7 +129,7 @@ namespace Core.UI.Nav.ViewModels
                     // chosen.
                     var region = regionManager.Regions["ContentRegion"];
 
-                    var viewmodel = new Prism.Regions.NavigationParameters(_curItem.Params);
+                    var parameters = new Prism.Regions.NavigationParameters(_curItem.Params);
 
                     regionManager.RequestNavigate("ContentRegion", path, delegate (Prism.Regions.NavigationResult nr)
                     {
@@ -142,7 +142,7 @@ namespace Core.UI.Nav.ViewModels
                         // this triggers ItemMenu's own navigation only if the entry was deselected
                         // in between.
                         _curItem.IsSelected = true;
-                    }, viewmodel);
+                    }, parameters);
                 }
             }
         }

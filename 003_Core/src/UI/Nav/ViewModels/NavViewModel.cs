@@ -65,7 +65,7 @@ namespace Core.UI.Nav.ViewModels
                     // The indexer requires ContentRegion to exist before navigation.
                     var region = regionManager.Regions["ContentRegion"];
 
-                    var viewmodel = new NavigationParameters(_curItem.Params);
+                    var parameters = new NavigationParameters(_curItem.Params);
                     regionManager.RequestNavigate("ContentRegion", path, delegate(NavigationResult nr)
                     {
                         var error = nr.Error;
@@ -76,7 +76,7 @@ namespace Core.UI.Nav.ViewModels
                         _containerProvider.Resolve<GEditorModel>().NavLoaded[path] = _curItem;
 
                         _curItem.IsSelected = true;
-                    },viewmodel);
+                    },parameters);
                 }
             }
         }
