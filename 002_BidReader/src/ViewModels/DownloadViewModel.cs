@@ -121,8 +121,6 @@ namespace BidReader.ViewModels
                     }
                 }
             }
-            obj.IsUrlMatching("data://", "GetBidderInfoFinish");
-            obj.IsUrlMatching("data://", "DownLoadError");
         }
 
         private string _标段名称;

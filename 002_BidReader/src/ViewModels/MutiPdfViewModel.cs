@@ -65,7 +65,6 @@ namespace BidReader.ViewModels
         }
         private void DataEventReceived(string obj)
         {
-            obj.IsUrlMatching("data://", "DownBidderFinish");
         }
 
         private void Config_PropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -18,8 +18,6 @@ namespace BidReader.Views
 
         private void ProjectListView_Loaded(object sender, RoutedEventArgs e)
         {
-            // The data context is read here but not used further.
-            var vm = this.DataContext;
         }
     }
 }
