@@ -31,7 +31,7 @@ namespace Core.Prism {
         /// AllActiveRegion keeps every added view active.
         /// </summary>
         protected override IRegion CreateRegion() {
-            return (IRegion)new AllActiveRegion();
+            return new AllActiveRegion();
         }
     }
 

@@ -30,7 +30,7 @@ namespace Core.Prism {
         /// AllActiveRegion keeps every added view active, so ActiveViews matches all views.
         /// </summary>
         protected override IRegion CreateRegion() {
-            return (IRegion)new AllActiveRegion();
+            return new AllActiveRegion();
         }
     }
 
