@@ -324,7 +324,7 @@ namespace BidderApi.PrivoNia
                     return;
                 }
                 string tarpath = Path.Combine(tmpDir, item.sectionId+"-"+item.bidderLicenseNumber + ".tar");
-                DownloadFileUtil.DownloadFile(item.plaintextFileUrl, tarpath, item, (e, size, completed, sender) =>
+                DownloadFileUtil.DownloadFile(item.plaintextFileUrl, tarpath, item, (percent, size, completed, sender) =>
                 {
                     ReaderItem ri = sender as ReaderItem;
 
@@ -333,11 +333,11 @@ namespace BidderApi.PrivoNia
 
                     if (!completed)
                     {
-                        _ea.GetEvent<DataEvent>().Publish(string.Format("data://DownLoadProgress?bidderName={0}&progress={1}&sectionName={2}&size={3}&bidderLicenseNumber={4}&completed={5}", ri.bidderName, e, ri.sectionName, size, ri.bidderLicenseNumber, completed));
+                        _ea.GetEvent<DataEvent>().Publish(string.Format("data://DownLoadProgress?bidderName={0}&progress={1}&sectionName={2}&size={3}&bidderLicenseNumber={4}&completed={5}", ri.bidderName, percent, ri.sectionName, size, ri.bidderLicenseNumber, completed));
                     }
                     else
                     {
-                        if (e != 100)
+                        if (percent != 100)
                         {
                             // 下载失败时重试，三次后报下载失败
                             if (cancle || ++item.retryDownloadTime < 3)

@@ -234,16 +234,16 @@ namespace BidReader.ViewModels
 
             }
 
-            DownloadFileUtil.DownloadFile(downloadUrl, filePath, this, (s, size, completed, obj) =>
+            DownloadFileUtil.DownloadFile(downloadUrl, filePath, this, (percent, size, completed, obj) =>
             {
                 if (!completed)
                 {
-                    progress = s;
+                    progress = percent;
                 }
                 else
                 {
                     //判断如果是-1，就是错误，否则成功
-                    if (s == -1)
+                    if (percent == -1)
                     {
                         _slnService.CloseFullWindow();
                         _slnService.Warning(() =>

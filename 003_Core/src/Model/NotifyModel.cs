@@ -23,19 +23,18 @@ namespace Core.Model
             OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
         }
         /// <summary>
-        /// Despite the field name errorCount, this is a flag; subclasses set it from Validate to
-        /// report a row error.
+        /// Subclasses set it from Validate to report a row error.
         /// </summary>
         virtual public bool HasError
         {
-            get { return errorCount; }
+            get { return hasError; }
             set
             {
-                if (errorCount == value)
+                if (hasError == value)
                 {
                     return;
                 }
-                errorCount = value;
+                hasError = value;
                 RaisePropertyChanged(nameof(HasError));
             }
         }
@@ -53,7 +52,7 @@ namespace Core.Model
                 OnPropertyChanged(nameof(Error));
             }
         }
-        private bool errorCount = false;
+        private bool hasError = false;
         private string error;
         /// <summary>
         /// WPF calls this indexer when a bound property validates; the empty return means no
