@@ -9,12 +9,10 @@ namespace Core.Utils
     {
         public static void RemovePDFbookmarks(string PDFFile)
         {
-            // Works on a fixed temp.pdf beside the file, so an existing file of that name is
-            // overwritten and then deleted.
-            string FilePath = Path.Combine(Path.GetDirectoryName(PDFFile), "temp.pdf");
-            File.Copy(PDFFile, FilePath, true);
+            // The new document is written into memory, so the file is read directly and no copy of
+            // it is needed.
             MemoryStream output = new MemoryStream();
-            using (PdfReader reader = new PdfReader(FilePath))
+            using (PdfReader reader = new PdfReader(PDFFile))
             {
                 Document document = new iTextSharp.text.Document();
                 // PdfCopy copies the pages, but not the outline, into a new document in memory,
@@ -29,7 +27,6 @@ namespace Core.Utils
                 copy.Close();
             }
             File.WriteAllBytes(PDFFile, output.ToArray());
-            File.Delete(FilePath);
         }
 
         public static void FormartPdf(string PDFFile)
@@ -38,16 +35,13 @@ namespace Core.Utils
             {
                 // Round-trips the file through PdfStamper and rewrites it in place once stamping
                 // has succeeded. Failures are only logged and leave the file as it was.
-                string FilePath = Path.Combine(Path.GetDirectoryName(PDFFile), "temp.pdf");
-                File.Copy(PDFFile, FilePath, true);
                 MemoryStream output = new MemoryStream();
-                using (PdfReader reader = new PdfReader(FilePath))
+                using (PdfReader reader = new PdfReader(PDFFile))
                 {
                     PdfStamper copy = new PdfStamper(reader, output);
                     copy.Close();
                 }
                 File.WriteAllBytes(PDFFile, output.ToArray());
-                File.Delete(FilePath);
             }
             catch (Exception ex)
             {
